@@ -1,0 +1,202 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using com.game.basescript;
+using UnityEngine;
+using Assets.Plugins.SDKManager;
+
+namespace com.game.start
+{
+	public class AppStart : MonoBehaviour
+	{
+		public const ushort START_STEP_SET_SDKTYPE = 8001;
+
+		public const ushort START_STEP_ASSET_UPDATE_START = 8002;
+
+		public const ushort START_STEP_ASSSET_UPDATE_SERVERGET_START = 8003;
+
+		public const ushort START_STEP_ASSET_UPDATE_SERVERGET_OVER = 8004;
+
+		public const ushort START_STEP_ASSET_UPDATED = 8005;
+
+		public static Assembly MainAssembly;
+
+		public static SDKManager iosSdkManager;
+
+		public readonly static string codeLibFileName = "Code/Assembly-CSharp.assetbundle";
+
+		public static int RunMode = 1;
+
+		public static int ResourceLoadMode = 2;
+
+		public static AppStart This;
+
+		public static string versionCode = "1";
+
+		public static string SDKType = null;
+
+		private static Dictionary<int, int> logCache = new Dictionary<int, int>();
+
+		private void Start()
+		{
+			This = this;
+			if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor)
+			{
+				RunMode = 0;
+			}
+			Screen.sleepTimeout = 0;
+			Debug.Log(Application.persistentDataPath);
+			Application.targetFrameRate = 30;
+			if (RunMode == 0)
+			{
+				SetSDKType(SDKChannelConstants.SDK_NOSDK);
+			}
+			else if (Application.platform == RuntimePlatform.Android)
+			{
+				using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.syribex.game.GameActivity"))
+				{
+					androidJavaClass.CallStatic("getSDKType", new object[0]);
+				}
+			}
+			if (ResourceLoadMode == 2)
+			{
+				StartCoroutine(ClientUpdate.ClientStart(base.gameObject, new UpdateFinish(APP_Start), false));
+			}
+			else
+			{
+				APP_Start();
+			}
+		}
+
+		private void Update()
+		{
+			UpdateView.Instance.UpdateDownLoadSize();
+		}
+
+		public void APP_Start()
+		{
+			StepLog(null, 8005);
+			StartCoroutine(LoadMain());
+		}
+
+		public IEnumerator LoadMain()
+		{
+            string codeAssetPath = ClientUpdate.GetLocalAssetBundlePath(codeLibFileName, false);
+            WWW www = new WWW(codeAssetPath);
+            yield return www;
+			if (www.error != null)
+			{
+				www.Dispose();
+                Debug.LogError("脚本文件加载错误");
+            }
+			else
+			{
+				AssetBundle assetBundle = www.assetBundle;
+				TextAsset textAsset = assetBundle.mainAsset as TextAsset;
+				Debug.Log("txt size:" + textAsset.bytes.Length);
+				try
+				{
+					byte[] bytes = GetBytes(textAsset);
+					Assembly assembly = Assembly.Load(bytes);
+					MainAssembly = assembly;
+					Debug.Log("load main: assembly == null " + (assembly == null));
+					Type type = assembly.GetType("com.game.Main");
+					if (ResourceLoadMode == 1)
+					{
+						Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+						foreach (Assembly assembly2 in assemblies)
+						{
+							if (assembly2.FullName.StartsWith("Assembly-CSharp,"))
+							{
+								Type type2 = assembly2.GetType("com.game.Main");
+								if (type2 != null)
+								{
+									type = type2;
+									Debug.Log("Use current Main Assembly.....");
+								}
+								break;
+							}
+						}
+					}
+					Component component = base.gameObject.AddComponent(type);
+					Debug.Log("gameObject.AddComponent(type) main == null " + (component == null));
+					assetBundle.Unload(false);
+					www.Dispose();
+				}
+				catch (Exception ex)
+				{
+                    Debug.Log("Exception" + ex.StackTrace);
+				}
+			}
+		}
+
+		public void SetSDKType(string value)
+		{
+			SDKType = value;
+			StepLog(null, 8001);
+		}
+
+		public void SetApkInfo(string value)
+		{
+			versionCode = value;
+            if (SDKType == SDKChannelConstants.SDK_GOOGLEPLAY_TW || SDKType == SDKChannelConstants.SDK_GOOGLEPLAYAD_TW || SDKType == "001005" || SDKType == "000004" || SDKType == "000005" || SDKType == "000006" || SDKType == "002001")
+			{
+				base.gameObject.AddComponent(typeof(UpdateDataManager));
+			}
+		}
+
+		public byte[] GetBytes(TextAsset text)
+		{
+			byte[] array = new byte[text.bytes.Length - 32];
+			Array.Copy(text.bytes, 24, array, 0, array.Length);
+			return array;
+		}
+
+		public static void StepLog(string url, int step)
+		{
+			if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.IPhonePlayer)
+			{
+				return;
+			}
+			if (SDKType == null)
+			{
+				return;
+			}
+			if (logCache.ContainsKey(step))
+			{
+				return;
+			}
+			logCache.Add(step, step);
+			if (url == null)
+			{
+				url = ((SDKType == SDKChannelConstants.SDK_NOSDK_FANTI || SDKType == SDKChannelConstants.SDK_OFFICIAL_TW || SDKType == SDKChannelConstants.SDK_OFFICIAL_IOS_TW || SDKType == SDKChannelConstants.SDK_GOOGLEPLAY_TW || SDKType == SDKChannelConstants.SDK_GOOGLEPLAYAD_TW) ? "http://stats-intl.example:8001/load_step" : "http://stats.example:8001/load_step");
+			}
+			string text = url;
+			url = text + "?cmd=set&step=" + step;
+			string text2 = url;
+			url = text2 + "&imei=" + WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier);
+			string text3 = url;
+			url = text3 + "&platform=" + WWW.EscapeURL(SDKType);
+			string text4 = url;
+			url = text4 + "&os=" + WWW.EscapeURL(SystemInfo.operatingSystem);
+			string text5 = url;
+			url = text5 + "&os_version=2.3.4";
+			string text6 = url;
+			url = text6 + "&device=" + WWW.EscapeURL(SystemInfo.deviceModel);
+			string text7 = url;
+			url = text7 + "&screen=" + WWW.EscapeURL(Screen.width + "*" + Screen.height);
+			This.StartCoroutine(realStepLog(url));
+		}
+
+		private static IEnumerator realStepLog(string url)
+		{
+			WWW www = new WWW(url);
+			yield return www;
+			if (www.error != null)
+			{
+				Debug.LogError("step日志错误：" + www.error);
+			}
+		}
+	}
+}
