@@ -3,14 +3,11 @@ using Com.Game.Module.Waiting;
 using com.game.module.Activity;
 using com.game.module.main;
 using com.game.module.test;
-using com.game.module.TextHint;
 using com.game.Public.Message;
 using com.game.Utils;
-using effect;
 using UnityEngine;
 using Proto;
 using com.net.interfaces;
-using Assets.Scripts.com.game.module.main;
 
 namespace Com.Game.Module.Activity
 {

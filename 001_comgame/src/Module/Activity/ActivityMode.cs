@@ -72,6 +72,12 @@ namespace Com.Game.Module.Activity
 
         public byte OnlineGiftType { get; private set; }
 
+        /// <summary>The first gift of the online list, whose title names its tab.</summary>
+        public SysGiftVo OnlineGiftInfo
+        {
+            get { return BaseDataMgr.instance.GetGiftListByID(ActivityConstant.ONLINE_REWARD)[0]; }
+        }
+
         public List<byte> LevelGiftList { get; private set; }
 
         public byte LevelGiftType { get; private set; }

@@ -1,20 +1,12 @@
 using com.game.manager;
 using com.game.module.Activity;
-using com.game.module.Bag;
-using com.game.module.Effects;
-using com.game.module.fight.view;
-using com.game.module.map.guide;
 using com.game.module.test;
-using com.game.module.UI;
-using com.game.Public.Confirm;
 using com.game.Public.Message;
 using com.game.Utils;
 using Proto;
 using PCustomDataType;
 using UnityEngine;
 using com.game.vo;
-using com.game.module.core;
-using com.net.http;
 
 namespace Com.Game.Module.Activity
 {

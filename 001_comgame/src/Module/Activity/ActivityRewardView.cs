@@ -1,6 +1,5 @@
 using com.game.data;
 using com.game.manager;
-using com.game.module.core;
 using com.game.module.main;
 using com.game.module.test;
 using com.game.Utils;

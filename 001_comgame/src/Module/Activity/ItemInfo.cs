@@ -1,5 +1,4 @@
 using com.game.data;
-using com.game.module.core;
 using com.game.vo;
 using System;
 

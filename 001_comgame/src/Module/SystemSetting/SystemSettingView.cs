@@ -5,10 +5,9 @@ using UnityEngine;
 using com.game;
 using com.game.vo;
 using com.game.manager;
-using com.game.Main;
+using static com.game.Main;
 using com.game.consts;
 using com.game.Public.Message;
-using com.game.Public.ItemListPanel;
 using com.game.module.test;
 
 namespace Com.Game.Module.SystemSetting

@@ -2,11 +2,9 @@ using com.game.vo;
 using com.game.data;
 using com.game.manager;
 using com.game.module.test;
-using com.game.module.core;
 using com.game.utils;
 using Com.Game.Module.Role;
 using Com.Game.Module.Manager;
-using com.game.UI.component;
 using Assets.Scripts.com.game.module.Flower;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using com.game.data;
 using com.game.manager;
 using com.game.module.test;
 using com.game.Public.UICommon;
-using com.game.UI.component;
 using UnityEngine;
 
 namespace Assets.Scripts.com.game.module.KingWar
