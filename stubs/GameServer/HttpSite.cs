@@ -71,6 +71,10 @@ public partial class GameServer
         else if (path == "/load_step")
         {
             note = ", start step " + context.Request.QueryString["step"];
+            lock (Lock)
+            {
+                At(State, "loadSteps", "[]").Add(long.Parse(context.Request.QueryString["step"]));
+            }
             answer = Encoding.UTF8.GetBytes("ok");
         }
         context.Response.StatusCode = answer == null ? 404 : 200;
