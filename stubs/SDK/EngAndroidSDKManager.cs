@@ -19,6 +19,12 @@ namespace Com.Game
             return instance;
         }
 
+        /// <summary>Puts another instance in the platform's place (a test's, to see the calls).</summary>
+        public static void SetInstance(EngAndroidSDKManager value)
+        {
+            instance = value;
+        }
+
         public virtual void ShowTip(string tip)
         {
             Debug.Log("SDK tip: " + tip);

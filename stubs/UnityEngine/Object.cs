@@ -259,6 +259,10 @@ namespace UnityEngine
             get { return parentTransform; }
             set
             {
+                if (value == parentTransform)
+                {
+                    return;
+                }
                 if (parentTransform != null)
                 {
                     parentTransform.children.Remove(this);

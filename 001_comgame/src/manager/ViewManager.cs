@@ -5,12 +5,17 @@ using UnityEngine;
 
 namespace com.game.manager
 {
-    /// <summary>The UI root: views are put under it, and each open view gets its Update every frame.</summary>
+    /// <summary>
+    /// The UI root: views are put under it, each open view gets its Update every frame, and the
+    /// main interface (BaseLayer) hides while a full UI is open.
+    /// </summary>
     public class ViewManager : MonoBehaviour
     {
         private class OpenedView
         {
             public ViewLayer layer;
+            public bool isFullUI;
+            public GameObject gameObject;
             public Action update;
             public Action close;
         }
@@ -32,18 +37,35 @@ namespace com.game.manager
             }
         }
 
-        public static void Add(object view, ViewLayer layer, Action update, Action close)
+        public static void Add(object view, ViewLayer layer, bool isFullUI, GameObject gameObject, Action update, Action close)
         {
             OpenedView opened = new OpenedView();
             opened.layer = layer;
+            opened.isFullUI = isFullUI;
+            opened.gameObject = gameObject;
             opened.update = update;
             opened.close = close;
             openedViews[view] = opened;
+            ShowBaseLayer();
         }
 
         public static void Remove(object view)
         {
             openedViews.Remove(view);
+            ShowBaseLayer();
+        }
+
+        /// <summary>The main interface shows unless a full UI is open.</summary>
+        private static void ShowBaseLayer()
+        {
+            bool fullUIOpen = new List<OpenedView>(openedViews.Values).Exists(v => v.isFullUI);
+            foreach (OpenedView opened in openedViews.Values)
+            {
+                if (opened.layer == ViewLayer.BaseLayer)
+                {
+                    opened.gameObject.SetActive(!fullUIOpen);
+                }
+            }
         }
 
         /// <summary>Closes every open view but exceptView, and but the main interface unless closeBaseLayer.</summary>

@@ -235,7 +235,7 @@ namespace Com.Game.Module.Activity
 
             if (lastTime > 0 && Time.frameCount % 60 == 0)
             {
-                if (lastTime - Singleton<ActivityMode>.Instance.OnlineGiftTime >= 1)
+                if (lastTime - Singleton<ActivityMode>.Instance.OnlineGiftTime >= 1 || Singleton<ActivityMode>.Instance.OnlineGiftTime <= 0)
                 {
                     lastTime = Singleton<ActivityMode>.Instance.OnlineGiftTime;
                     hhhd_zx.SetActive(false);
@@ -294,9 +294,9 @@ namespace Com.Game.Module.Activity
                     byte index = (byte)(Singleton<ActivityMode>.Instance.Day - 1);
                     dengLuView.setItemStatus(index, StatusReward.hadGet);
                     Singleton<ActivityMode>.Instance.LoginTips = false;
-                    for (int i = 0; i < Singleton<ActivityMode>.Instance.Day; i++)
+                    for (int i = 0; i < dengLuView.statusList.Count; i++)
                     {
-                        if (dengLuView.statusList[i] != StatusReward.hadGet)
+                        if (dengLuView.statusList[i] == StatusReward.Get)
                         {
                             Singleton<ActivityMode>.Instance.LoginTips = true;
                             break;

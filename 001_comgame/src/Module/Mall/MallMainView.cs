@@ -13,11 +13,6 @@ namespace com.game.module.Mall
             get { return "UI/Mall/MallMainView.assetbundle"; }
         }
 
-        public override bool isDestroy
-        {
-            get { return true; }
-        }
-
         protected override void Init()
         {
             FindInChild<Button>("btn_close").onClick = (go) => { CloseView(); };
@@ -32,11 +27,6 @@ namespace com.game.module.Mall
         protected override void HandleBeforeCloseView()
         {
             PayView.Instance.CloseView();
-        }
-
-        public override void Destroy()
-        {
-            PayView.Instance.Clear();
         }
     }
 }

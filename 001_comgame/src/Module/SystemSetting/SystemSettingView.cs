@@ -156,6 +156,7 @@ namespace Com.Game.Module.SystemSetting
             fenXianItem = FindChild("fenxian/scrollview/grid/item");
             fenXianParent = FindChild("fenxian/scrollview/grid");
             fenxiangrid = fenXianParent.GetComponent<UIGrid>();
+            IsinitItem = false;
 
             //游戏画质
             if (Singleton<SystemSettingMode>.Instance.GameQuality == SystemSettingMode.GAME_QUALITY_FILTER)

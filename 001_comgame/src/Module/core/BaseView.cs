@@ -20,7 +20,9 @@ namespace com.game.module.test
     /// <summary>
     /// A window. OpenView loads its url (once) and puts a copy under the UI root, or, for a
     /// sub-view (NoneLayer), shows the gameObject its parent gave it; Init runs once per
-    /// gameObject. CloseView hides it, or destroys it where isDestroy.
+    /// gameObject; an open sub-view opened again (its parent's next tab) runs HandleAfterOpenView
+    /// again. CloseView hides it, or destroys it where isDestroy. While a full UI is open the main
+    /// interface is hidden.
     /// </summary>
     public abstract class BaseView<T> : Singleton<T> where T : new()
     {
@@ -79,8 +81,16 @@ namespace com.game.module.test
 
         private void Show()
         {
-            if (!IsOpened || shown || gameObject == null)
+            if (!IsOpened || gameObject == null)
             {
+                return;
+            }
+            if (shown)
+            {
+                if (layerType == ViewLayer.NoneLayer)
+                {
+                    HandleAfterOpenView();
+                }
                 return;
             }
             if (!inited)
@@ -90,7 +100,7 @@ namespace com.game.module.test
             }
             shown = true;
             gameObject.SetActive(true);
-            ViewManager.Add(this, layerType, Update, CloseView);
+            ViewManager.Add(this, layerType, IsFullUI, gameObject, Update, CloseView);
             RegisterUpdateHandler();
             HandleAfterOpenView();
         }
