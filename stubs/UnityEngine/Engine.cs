@@ -33,11 +33,6 @@ namespace UnityEngine
         {
             return new Vector2(v.x, v.y);
         }
-
-        public static implicit operator Vector3(Vector2 v)
-        {
-            return new Vector3(v.x, v.y);
-        }
     }
 
     public struct Vector3
@@ -107,11 +102,6 @@ namespace UnityEngine
         public static int Max(int a, int b)
         {
             return Math.Max(a, b);
-        }
-
-        public static int Min(int a, int b)
-        {
-            return Math.Min(a, b);
         }
     }
 
@@ -274,7 +264,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material sharedMaterial = new Material();
+        private Material sharedMaterial = new Material();
         private Material[] instances;
 
         /// <summary>Reading materials gives this renderer its own copies, once.</summary>

@@ -45,15 +45,6 @@ namespace UnityEngine
                 obj.destroyed = true;
             }
         }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Destroy(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object obj)
-        {
-        }
     }
 
     public sealed class GameObject : Object
@@ -122,11 +113,6 @@ namespace UnityEngine
                 found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
             }
             return found;
-        }
-
-        public T[] GetComponents<T>() where T : class
-        {
-            return components.FindAll(c => c is T).ConvertAll(c => c as T).ToArray();
         }
 
         /// <summary>Calls the named method, with no argument, on every MonoBehaviour of this GameObject.</summary>
@@ -335,11 +321,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return PlayerLoop.StartCoroutine(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            PlayerLoop.StopCoroutines(this);
         }
 
         internal override Component CloneFor(GameObject owner)

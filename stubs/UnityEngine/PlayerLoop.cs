@@ -132,11 +132,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            coroutines.RemoveAll(co => co.owner == owner);
-        }
-
         private static void Run(Coroutine co)
         {
             try

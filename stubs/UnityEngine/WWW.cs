@@ -17,22 +17,26 @@ namespace UnityEngine
     {
         private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private static int inFlight;
-        private static int lastRequestFrame;
+        private static int lastActivityFrame;
         private readonly Task<byte[]> task;
 
-        /// <summary>Whether a request is on its way or was made in the last frames, for whoever plays the engine's part.</summary>
+        /// <summary>Whether a request is on its way, or was made or answered in the last frames, for whoever plays the engine's part.</summary>
         public static bool Busy(int frames)
         {
-            return inFlight > 0 || PlayerLoop.frameCount - lastRequestFrame < frames;
+            return inFlight > 0 || PlayerLoop.frameCount - lastActivityFrame < frames;
         }
 
         public WWW(string url)
         {
             this.url = url;
             Interlocked.Increment(ref inFlight);
-            lastRequestFrame = PlayerLoop.frameCount;
+            lastActivityFrame = PlayerLoop.frameCount;
             task = Task.Run(() => url.StartsWith("file://") ? File.ReadAllBytes(url.Substring(7)) : http.GetByteArrayAsync(url).GetAwaiter().GetResult());
-            task.ContinueWith(t => Interlocked.Decrement(ref inFlight));
+            task.ContinueWith(t =>
+            {
+                lastActivityFrame = PlayerLoop.frameCount;
+                Interlocked.Decrement(ref inFlight);
+            });
         }
 
         public string url { get; private set; }
