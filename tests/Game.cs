@@ -54,6 +54,11 @@ public static class Game
         game.Stop();
         Directory.SetCurrentDirectory(run);
         Server = GameServer.Start();
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+        {
+            Server.Stop();
+            Directory.Delete(run, true);
+        };
     }
 
     /// <summary>Runs frames until done, and fails the test if it never is.</summary>
