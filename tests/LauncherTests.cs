@@ -26,7 +26,8 @@ public class LauncherTests
         long size = ClientUpdate.downLoadSize;
         try
         {
-            // An empty folder on a store channel: the whole list comes down, and the channel adds UpdateDataManager.
+            // An empty folder on a store channel: the whole list comes down, the channel adds UpdateDataManager
+            // with the platform's apk version, and every start step reaches the stats server, the fixed hosts' too.
             GameObject first = StartMain("001005");
             Assert.Equal(size + files.Values.Sum(), ClientUpdate.downLoadSize);
             foreach (KeyValuePair<string, int> file in files)
@@ -34,13 +35,14 @@ public class LauncherTests
                 Assert.Equal(file.Value, new FileInfo(Path.Combine(dir, file.Key)).Length);
             }
             Assert.NotNull(first.GetComponent<UpdateDataManager>());
+            Assert.Equal("2", AppStart.versionCode);
+            Game.RunUntil(() => Steps().Count == 5, "steps 8001-8005 at the stats server");
+            Assert.Equal(new long[] { 8001, 8002, 8003, 8004, 8005 }, Steps().OrderBy(step => step));
 
-            // A second start on another channel: nothing comes down, and its steps reach the stats server.
+            // A second start on another channel: nothing comes down.
             GameObject second = StartMain(SDKChannelConstants.SDK_NOSDK);
             Assert.Equal(size + files.Values.Sum(), ClientUpdate.downLoadSize);
             Assert.Null(second.GetComponent<UpdateDataManager>());
-            Game.RunUntil(() => Steps().Count == 3, "steps 8002-8004 at the stats server");
-            Assert.Equal(new long[] { 8002, 8003, 8004 }, Steps().OrderBy(step => step));
 
             // One asset the local list holds in an older version: only that one comes down.
             string name = "UI/Login/LoginView.assetbundle";
@@ -84,15 +86,14 @@ public class LauncherTests
         }
     }
 
-    /// <summary>A start as the engine does it, the platform giving the channel after AppStart's Start: main code loaded, then its GameObject destroyed at once.</summary>
+    /// <summary>A start as the engine does it, the platform giving the channel of the settings: main code loaded, then its GameObject destroyed at once.</summary>
     private static GameObject StartMain(string channel)
     {
         AppStart.MainAssembly = null;
         GameObject go = new GameObject("AppStart");
-        AppStart app = go.AddComponent<AppStart>();
-        Game.RunFrames(1);
-        app.SetSDKType(channel);
-        app.SetApkInfo("2");
+        go.AddComponent<AppStart>();
+        Settings.With("sdkType=" + SDKChannelConstants.SDK_NOSDK, "sdkType=" + channel, () => Game.RunFrames(1));
+        Assert.Equal(channel, AppStart.SDKType);
         Game.RunUntil(() => AppStart.MainAssembly != null && go.GetComponent(AppStart.MainAssembly.GetType("com.game.Main")) != null, "com.game.Main");
         // The game's own Main runs already: this copy must never start.
         UnityEngine.Object.Destroy(go);

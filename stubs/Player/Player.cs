@@ -1,7 +1,7 @@
 // The one short example that does the engine's part (a stand-in, like the rest of stubs/): it
 // creates the AppStart GameObject, runs the player loop, and stands in for screen and touch with
-// typed lines: "show" prints the active UI, "click <path>" clicks a GameObject, "quit" or the end
-// of the input ends it. A line is taken once nothing has loaded for a third of a second. Where
+// typed lines: "show" prints the active UI, "click <path>" clicks a GameObject, "type <path> <text>"
+// sets the text of the UIInput there as the keyboard would, "quit" or the end of the input ends it. A line is taken once nothing has loaded for a third of a second. Where
 // siblings share a name, a path names the i-th of them "name[i]", as "show" prints it.
 using System;
 using System.Collections.Concurrent;
@@ -56,9 +56,22 @@ public static class Player
             {
                 Click(command.Substring(6).Trim());
             }
+            else if (command.StartsWith("type "))
+            {
+                string[] words = command.Substring(5).Trim().Split(new char[] { ' ' }, 2);
+                Transform node = Node(words[0]);
+                if (node != null && node.GetComponent<UIInput>() != null)
+                {
+                    node.GetComponent<UIInput>().value = words.Length > 1 ? words[1] : string.Empty;
+                }
+                else if (node != null)
+                {
+                    Console.WriteLine("no UIInput at " + words[0]);
+                }
+            }
             else if (command.Length > 0)
             {
-                Console.WriteLine("commands: show, click <path>, quit");
+                Console.WriteLine("commands: show, click <path>, type <path> <text>, quit");
             }
             commandFrame = Time.frameCount;
         }
@@ -126,7 +139,8 @@ public static class Player
         return all > 1 ? name + "[" + before + "]" : name;
     }
 
-    private static void Click(string path)
+    /// <summary>The GameObject at the path, or null when it names none, which is said.</summary>
+    private static Transform Node(string path)
     {
         Transform node = null;
         foreach (string part in path.Split('/'))
@@ -135,8 +149,18 @@ public static class Player
             if (node == null)
             {
                 Console.WriteLine("no GameObject " + path);
-                return;
+                return null;
             }
+        }
+        return node;
+    }
+
+    private static void Click(string path)
+    {
+        Transform node = Node(path);
+        if (node == null)
+        {
+            return;
         }
         try
         {

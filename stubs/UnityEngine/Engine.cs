@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (not rebuilt): the plain value types, clocks, platform facts,
 // logging, local storage and the Android bridge, with only the members the project calls.
 // Application.persistentDataPath comes from "persistentDataPath=" in settings.txt in the
-// current folder, else a folder in the user's local data.
+// current folder, else a folder in the user's local data; the platform's answer to the game
+// activity's "getSDKType" comes from its "sdkType=" and "apkVersion=" lines.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -152,12 +153,19 @@ namespace UnityEngine
             {
                 if (dataPath == null)
                 {
-                    string line = File.Exists("settings.txt") ? Array.Find(File.ReadAllLines("settings.txt"), l => l.StartsWith("persistentDataPath=")) : null;
-                    dataPath = Path.GetFullPath(line != null ? line.Substring(line.IndexOf('=') + 1).Trim() : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game"));
+                    string line = Setting("persistentDataPath");
+                    dataPath = Path.GetFullPath(line != null ? line : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game"));
                     Directory.CreateDirectory(dataPath);
                 }
                 return dataPath;
             }
+        }
+
+        /// <summary>A value of the device as a "key=value" line of settings.txt in the current folder gives it, or null.</summary>
+        internal static string Setting(string key)
+        {
+            string line = File.Exists("settings.txt") ? Array.Find(File.ReadAllLines("settings.txt"), l => l.StartsWith(key + "=")) : null;
+            return line != null ? line.Substring(key.Length + 1).Trim() : null;
         }
     }
 
@@ -221,15 +229,28 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The Android bridge with no Java behind it: calls reach nothing.</summary>
+    /// <summary>
+    /// The Android bridge with no Java behind it. Only the game activity's "getSDKType" reaches
+    /// something: the platform's answer, SetSDKType with the settings' "sdkType" and then SetApkInfo
+    /// with its "apkVersion", sent to the GameObject that asked. Other calls reach nothing.
+    /// </summary>
     public class AndroidJavaClass : IDisposable
     {
+        private readonly string className;
+
         public AndroidJavaClass(string className)
         {
+            this.className = className;
         }
 
         public void CallStatic(string methodName, params object[] args)
         {
+            GameObject caller = PlayerLoop.running != null ? PlayerLoop.running.gameObject : null;
+            if (className == "com.syribex.game.GameActivity" && methodName == "getSDKType" && caller != null && Application.Setting("sdkType") != null)
+            {
+                caller.SendMessage("SetSDKType", Application.Setting("sdkType"));
+                caller.SendMessage("SetApkInfo", Application.Setting("apkVersion") ?? string.Empty);
+            }
         }
 
         public void Dispose()

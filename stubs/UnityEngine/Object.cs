@@ -115,15 +115,15 @@ namespace UnityEngine
             return found;
         }
 
-        /// <summary>Calls the named method, with no argument, on every MonoBehaviour of this GameObject.</summary>
-        public void SendMessage(string methodName)
+        /// <summary>Calls the named method, with no argument or with the one value given, on every MonoBehaviour of this GameObject.</summary>
+        public void SendMessage(string methodName, object value = null)
         {
             foreach (Component comp in components.ToArray())
             {
-                MethodInfo method = comp.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                MethodInfo method = comp.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, value == null ? Type.EmptyTypes : new Type[] { value.GetType() }, null);
                 if (comp is MonoBehaviour && method != null)
                 {
-                    method.Invoke(comp, null);
+                    method.Invoke(comp, value == null ? null : new object[] { value });
                 }
             }
         }

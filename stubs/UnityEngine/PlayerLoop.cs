@@ -59,6 +59,9 @@ namespace UnityEngine
         internal static readonly Stopwatch clock = Stopwatch.StartNew();
         internal static int frameCount;
 
+        /// <summary>The MonoBehaviour whose Awake, Start or Update runs now, or null.</summary>
+        internal static Component running;
+
         /// <summary>The GameObjects at the top of the scene.</summary>
         public static IList<GameObject> Roots { get { return roots.AsReadOnly(); } }
 
@@ -156,6 +159,8 @@ namespace UnityEngine
             {
                 return;
             }
+            Component outer = running;
+            running = comp;
             try
             {
                 method.Invoke(comp, null);
@@ -163,6 +168,10 @@ namespace UnityEngine
             catch (TargetInvocationException e)
             {
                 Debug.LogError(e.InnerException.ToString());
+            }
+            finally
+            {
+                running = outer;
             }
         }
     }

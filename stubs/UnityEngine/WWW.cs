@@ -1,5 +1,7 @@
 // Stand-in for Unity's WWW, AssetBundle and the assets in them (not rebuilt). WWW reads file://
-// and http:// URLs for real. An AssetBundle is a plain file: an image is a blank Texture, a view
+// and http:// URLs for real; a host and port that the "hosts=" line of settings.txt lists after an
+// address ("hosts=127.0.0.1:8090 stats.example:8001") is asked at that address instead, as a
+// device's hosts file would send it. An AssetBundle is a plain file: an image is a blank Texture, a view
 // file (one line per GameObject below the root: "path/to/child Component... field=value") is a
 // GameObject tree, anything else is a TextAsset of its bytes. In a view file "active=false"
 // hides the line's GameObject, any other "field=value" sets a field of the component before it.
@@ -31,7 +33,7 @@ namespace UnityEngine
             this.url = url;
             Interlocked.Increment(ref inFlight);
             lastActivityFrame = PlayerLoop.frameCount;
-            task = Task.Run(() => url.StartsWith("file://") ? File.ReadAllBytes(url.Substring(7)) : http.GetByteArrayAsync(url).GetAwaiter().GetResult());
+            task = Task.Run(() => url.StartsWith("file://") ? File.ReadAllBytes(url.Substring(7)) : http.GetByteArrayAsync(Hosts(url)).GetAwaiter().GetResult());
             task.ContinueWith(t =>
             {
                 lastActivityFrame = PlayerLoop.frameCount;
@@ -57,6 +59,14 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public AssetBundle assetBundle { get { return error == null ? new AssetBundle(bytes) : null; } }
+
+        /// <summary>The url sent to the address that the "hosts=" setting gives its host and port, if it lists them.</summary>
+        private static string Hosts(string url)
+        {
+            string[] hosts = (Application.Setting("hosts") ?? string.Empty).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string authority = new Uri(url).Authority;
+            return Array.IndexOf(hosts, authority) > 0 ? url.Replace("//" + authority + "/", "//" + hosts[0] + "/") : url;
+        }
 
         public static string EscapeURL(string s)
         {
