@@ -18,7 +18,7 @@ public class ActivityTests
     public void LoginTabOffersTheDaysUpToTodayAndClaimsDayThree()
     {
         Open(null);
-        List<ActivityItem> rows = Rows("right_dl", 6);
+        List<ActivityItem> rows = Rows("901tab_dl", 6);
         Assert.Equal(new string[] { "Day 2 [Get]", "Day 3 [Get]", "Day 4 Not yet", "Day 5 Not yet", "Day 6 Not yet", "Day 7 Not yet" },
             rows.Select(Show));
         Assert.True(Dot("901tab_dl"));
@@ -34,7 +34,7 @@ public class ActivityTests
     public void LevelTabOffersTheLevelsReachedAndItsDotGoesWithTheLastClaim()
     {
         Open(state => state["levelGift"]["claimed"] = JsonMapper.ToObject("[1,2]"));
-        List<ActivityItem> rows = Rows("right_dj", 3);
+        List<ActivityItem> rows = Rows("902tab_dj", 3);
         Assert.Equal(new string[] { "Reach level 30 [Get]", "Reach level 40 Not yet", "Reach level 50 Not yet" }, rows.Select(Show));
         Assert.True(Dot("902tab_dj"));
 
@@ -49,7 +49,7 @@ public class ActivityTests
     public void OnlineTabCountsDownThenItsGiftCanBeClaimed()
     {
         Open(state => state["onlineGift"]["loginTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 58);
-        List<ActivityItem> rows = Rows("right_zx", 5);
+        List<ActivityItem> rows = Rows("904tab_zx", 5);
         Assert.Equal("Online for 1 minutes Not yet", Show(rows[0]));
         Assert.False(Dot("904tab_zx"));
 
@@ -69,7 +69,7 @@ public class ActivityTests
     public void FightPointTabOffersThePointsReachedAndClaimsOne()
     {
         Open(null);
-        List<ActivityItem> rows = Rows("right_zl", 5);
+        List<ActivityItem> rows = Rows("902tab_zl", 5);
         Assert.Equal(new string[] { "Fight point 1000 [Get]", "Fight point 5000 [Get]", "Fight point 10000 [Get]",
             "Fight point 20000 Not yet", "Fight point 50000 Not yet" }, rows.Select(Show));
         Assert.True(Dot("902tab_zl"));
@@ -114,8 +114,10 @@ public class ActivityTests
         SetTestMode(true);
         Open(null);
         Assert.True(Game.Find<UIToggle>(View + "/left/grid/905tab_payback").gameObject.activeSelf);
+        Assert.Equal(string.Empty, Panels());
 
         Game.Click(View + "/left/grid/903tab_wx");
+        Assert.Equal("wx", Panels());
         Assert.Equal("Follow our WeChat account and get a gift pack", Game.Text(View + "/desc/label"));
         Assert.Equal("2015.01.01~2030.01.01", Game.Text(View + "/right_wx/time"));
         Assert.Equal("One gift pack for each role", Game.Text(View + "/right_wx/rule"));
@@ -124,12 +126,14 @@ public class ActivityTests
         Assert.False(Dot("903tab_wx"));
 
         Game.Click(View + "/left/grid/905tab_payback");
+        Assert.Equal("payback", Panels());
         Assert.Equal("Test server payback: what you paid comes back as diamonds.", Game.Text(View + "/desc/label"));
         Game.Click(View + "/left/grid/906tab_cdkey");
         Assert.Equal("Enter a CD key to get its gift.", Game.Text(View + "/desc/label"));
         Assert.True(GameObject.Find(View + "/right_cdkey").activeSelf);
         Game.Click(View + "/left/grid/901tab_dl");
         Assert.False(GameObject.Find(View + "/right_cdkey").activeSelf);
+        Assert.Equal("dl", Panels());
         Game.Click(View + "/btn_close");
     }
 
@@ -148,7 +152,7 @@ public class ActivityTests
     public void RefusedClaimShowsTheErrorAndChangesNothing()
     {
         Open(null);
-        List<ActivityItem> rows = Rows("right_dl", 6);
+        List<ActivityItem> rows = Rows("901tab_dl", 6);
         Game.ResetState(state => state["loginGift"]["claimed"] = JsonMapper.ToObject("[1,2]"));
         UILabel message = Message();
         rows[0].btn_get.gameObject.SendMessage("OnClick");
@@ -166,7 +170,7 @@ public class ActivityTests
     public void ClaimingAnEarlierDayKeepsTheDotWhileALaterDayIsOpen()
     {
         Open(null);
-        List<ActivityItem> rows = Rows("right_dl", 6);
+        List<ActivityItem> rows = Rows("901tab_dl", 6);
         Assert.Equal("100001x30 200001x2", Claim(rows[0], "Login gift received"));
         Assert.Equal("Day 2 Claimed", Show(rows[0]));
         Assert.Equal("Day 3 [Get]", Show(rows[1]));
@@ -182,11 +186,15 @@ public class ActivityTests
         ActivityView.Instance.CloseView();
         Game.Click("UIRoot/MainInterfaceView/btn_activity");
         Game.RunUntil(() => Shown(ActivityView.Instance.gameObject) && !WaitingView.Instance.IsOpened, "the activity window");
+        // The frame in which the window's tabs start and show only the panel of the tab that is on.
+        Game.RunFrames(1);
     }
 
-    /// <summary>The rows of a reward panel, once all count of them are made.</summary>
-    private static List<ActivityItem> Rows(string panel, int count)
+    /// <summary>Switches to a reward tab: the rows of its panel, once all count of them are made.</summary>
+    private static List<ActivityItem> Rows(string tab, int count)
     {
+        Game.Click(View + "/left/grid/" + tab);
+        string panel = "right_" + tab.Substring(tab.IndexOf("tab_") + 4);
         Game.RunUntil(() => Game.Rows<ActivityItem>(View + "/" + panel + "/grid").Count == count, count + " rows in " + panel);
         return Game.Rows<ActivityItem>(View + "/" + panel + "/grid");
     }
@@ -200,6 +208,12 @@ public class ActivityTests
     private static bool Dot(string tab)
     {
         return GameObject.Find(View + "/left/grid/" + tab + "/hhhd").activeSelf;
+    }
+
+    /// <summary>The reward panels that show, each by its tab's ending.</summary>
+    private static string Panels()
+    {
+        return string.Join(" ", new string[] { "dl", "dj", "zl", "wx", "zx", "payback" }.Where(panel => GameObject.Find(View + "/right_" + panel).activeSelf));
     }
 
     private static bool Shown(GameObject go)

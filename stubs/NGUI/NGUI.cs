@@ -228,6 +228,27 @@ public class UIToggle : UIWidgetContainer
     }
 }
 
+/// <summary>Keeps the activate objects shown while the toggle on this GameObject is on, and hidden while it is off.</summary>
+public class UIToggledObjects : MonoBehaviour
+{
+    public List<GameObject> activate = new List<GameObject>();
+
+    private void Start()
+    {
+        UIToggle toggle = GetComponent<UIToggle>();
+        EventDelegate.Add(toggle.onChange, () => Toggle(UIToggle.current.value));
+        Toggle(toggle.value);
+    }
+
+    private void Toggle(bool state)
+    {
+        foreach (GameObject go in activate)
+        {
+            go.SetActive(state);
+        }
+    }
+}
+
 public static class NGUITools
 {
     public static GameObject FindChild(GameObject go, string path)

@@ -27,7 +27,33 @@ namespace UnityEngine
                 Component comp = original as Component;
                 return comp != null ? comp.gameObject.Clone(null).GetComponent(comp.GetType()) : original;
             }
-            return go.Clone(null);
+            GameObject copy = go.Clone(null);
+            Dictionary<GameObject, GameObject> twins = new Dictionary<GameObject, GameObject>();
+            Pair(go.transform, copy.transform, twins);
+            // A component's list of GameObjects below the original names their copies, as in Unity.
+            foreach (GameObject twin in twins.Values)
+            {
+                foreach (Component comp in twin.components)
+                {
+                    foreach (FieldInfo field in comp.GetType().GetFields())
+                    {
+                        if (field.GetValue(comp) is List<GameObject> list)
+                        {
+                            field.SetValue(comp, list.ConvertAll(o => o != null && twins.ContainsKey(o) ? twins[o] : o));
+                        }
+                    }
+                }
+            }
+            return copy;
+        }
+
+        private static void Pair(Transform original, Transform copy, Dictionary<GameObject, GameObject> twins)
+        {
+            twins[original.gameObject] = copy.gameObject;
+            for (int i = 0; i < original.childCount; i++)
+            {
+                Pair(original.GetChild(i), copy.GetChild(i), twins);
+            }
         }
 
         public static void Destroy(Object obj)

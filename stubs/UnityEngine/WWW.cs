@@ -4,8 +4,10 @@
 // device's hosts file would send it. An AssetBundle is a plain file: an image is a blank Texture, a view
 // file (one line per GameObject below the root: "path/to/child Component... field=value") is a
 // GameObject tree, anything else is a TextAsset of its bytes. In a view file "active=false"
-// hides the line's GameObject, any other "field=value" sets a field of the component before it.
+// hides the line's GameObject, any other "field=value" sets a field of the component before it; a
+// list of GameObjects takes their paths from the view's root, comma separated ("activate=right_dl").
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -120,18 +122,21 @@ namespace UnityEngine
             }
             GameObject root = new GameObject("view");
             root.SetActive(false);
+            List<Action> links = new List<Action>();
             foreach (string line in lines)
             {
                 string[] words = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length > 0)
                 {
-                    AddLine(root, words);
+                    AddLine(root, words, links);
                 }
             }
+            links.ForEach(link => link());
             return root;
         }
 
-        private static void AddLine(GameObject root, string[] words)
+        /// <summary>Adds the line's GameObject; links gets what sets the fields naming GameObjects, to run once all lines are in.</summary>
+        private static void AddLine(GameObject root, string[] words, List<Action> links)
         {
             Transform node = root.transform;
             foreach (string part in words[0].Split('/'))
@@ -161,6 +166,12 @@ namespace UnityEngine
                     continue;
                 }
                 System.Reflection.FieldInfo field = last.GetType().GetField(key);
+                Component owner = last;
+                if (field.FieldType == typeof(List<GameObject>))
+                {
+                    links.Add(() => field.SetValue(owner, new List<string>(value.Split(',')).ConvertAll(path => root.transform.Find(path).gameObject)));
+                    continue;
+                }
                 field.SetValue(last, Convert.ChangeType(value, field.FieldType));
             }
         }
