@@ -1,8 +1,9 @@
 // The one short example that does the engine's part (a stand-in, like the rest of stubs/): it
 // creates the AppStart GameObject, runs the player loop, and stands in for screen and touch with
 // typed lines: "show" prints the active UI, "click <path>" clicks a GameObject, "type <path> <text>"
-// sets the text of the UIInput there as the keyboard would, "quit" or the end of the input ends it. A line is taken once nothing has loaded for a third of a second. Where
-// siblings share a name, a path names the i-th of them "name[i]", as "show" prints it.
+// sets the text of the UIInput there as the keyboard would, "quit" or the end of the input ends
+// it. A line is taken once nothing has loaded for a third of a second. Where siblings share a
+// name, a path names the i-th of them "name[i]", as "show" prints it.
 using System;
 using System.Collections.Concurrent;
 using System.Reflection;
@@ -60,9 +61,10 @@ public static class Player
             {
                 string[] words = command.Substring(5).Trim().Split(new char[] { ' ' }, 2);
                 Transform node = Node(words[0]);
-                if (node != null && node.GetComponent<UIInput>() != null)
+                UIInput input = node != null ? node.GetComponent<UIInput>() : null;
+                if (input != null)
                 {
-                    node.GetComponent<UIInput>().value = words.Length > 1 ? words[1] : string.Empty;
+                    input.value = words.Length > 1 ? words[1] : string.Empty;
                 }
                 else if (node != null)
                 {

@@ -246,9 +246,10 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args)
         {
             GameObject caller = PlayerLoop.running != null ? PlayerLoop.running.gameObject : null;
-            if (className == "com.syribex.game.GameActivity" && methodName == "getSDKType" && caller != null && Application.Setting("sdkType") != null)
+            string sdkType = Application.Setting("sdkType");
+            if (className == "com.syribex.game.GameActivity" && methodName == "getSDKType" && caller != null && sdkType != null)
             {
-                caller.SendMessage("SetSDKType", Application.Setting("sdkType"));
+                caller.SendMessage("SetSDKType", sdkType);
                 caller.SendMessage("SetApkInfo", Application.Setting("apkVersion") ?? string.Empty);
             }
         }

@@ -25,7 +25,7 @@ namespace UnityEngine
             if (go == null)
             {
                 Component comp = original as Component;
-                return comp != null ? comp.gameObject.Clone(null).GetComponent(comp.GetType()) : original;
+                return comp != null ? ((GameObject)Instantiate(comp.gameObject)).GetComponent(comp.GetType()) : original;
             }
             GameObject copy = go.Clone(null);
             Dictionary<GameObject, GameObject> twins = new Dictionary<GameObject, GameObject>();
