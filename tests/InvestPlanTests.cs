@@ -80,7 +80,7 @@ public class InvestPlanTests
         Tab("Value Packs").SendMessage("OnClick");
         Assert.Equal("Packs paid with money", Game.Text(View + "/haoli/info"));
         List<Transform> rows = Rows("haoli/items/grid");
-        Assert.Equal(new string[] { "Small Pack 6 CNY VIP 0: 0/1 left red Buy", "Big Pack 30 CNY VIP 1: 1/2 left green Claim",
+        Assert.Equal(new string[] { "Small Pack 6 CNY VIP 0: 0/1 left red Sold out", "Big Pack 30 CNY VIP 1: 1/2 left green Claim",
             "Huge Pack 98 CNY VIP 2: 1/1 left red Buy" }, rows.Select(Gift));
 
         UILabel message = ActivityTests.Message();
@@ -115,6 +115,16 @@ public class InvestPlanTests
     }
 
     [Fact]
+    public void WindowOpenedBeforeTheSuperGiftsArriveShowsThePlanAndTheActivityTabs()
+    {
+        Open(false);
+        Game.RunUntil(() => Game.Text(View + "/investplan/head/btn_queding/label") == "Buy", "the plan's info");
+        Assert.Equal(new string[] { "Investment_plan", "Recharge", "Spend" }, Rows("function/grid").Select(tab => tab.GetComponentInChildren<UILabel>().text));
+        Game.Click(View + "/btn_close");
+        Control("RequestHaoliInfo");
+    }
+
+    [Fact]
     public void FacebookShareRewardShowsTheNewItemsAlertOnce()
     {
         Game.ResetState();
@@ -129,14 +139,19 @@ public class InvestPlanTests
     }
 
     /// <summary>Resets the server's state, asks the activities and super gifts as on entering the game, and opens the invest window
-    /// (closed first where a failed test left it open).</summary>
-    private static void Open()
+    /// (closed first where a failed test left it open); without superGifts, as before the super gifts' answer has come.</summary>
+    private static void Open(bool superGifts = true)
     {
         Game.ResetState();
         Game.LogIn();
         Control("RequestActivitiesInfo");
         Control("RequestHaoliInfo");
         Game.RunFrames(30);
+        if (!superGifts)
+        {
+            Type mode = typeof(InvestPlanMainView).Assembly.GetType("com.game.module.InvestPlan.InvestPlanMode");
+            mode.GetProperty("HaoliInfo").SetValue(mode.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null), null);
+        }
         InvestPlanMainView.Instance.CloseView();
         Game.Click("UIRoot/MainInterfaceView/btn_invest");
         Game.RunUntil(() => GameObject.Find(View + "/investplan") != null && GameObject.Find(View + "/investplan").activeSelf, "the invest window");

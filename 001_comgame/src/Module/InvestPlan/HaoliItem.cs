@@ -76,7 +76,7 @@ namespace com.game.module.InvestPlan
                 labNumTip.color = UnityEngine.Color.red;
             }
 
-            if (data.count > data.limit)
+            if (data.count >= data.limit)
             {
                 NGUITools.SetActive(sellout,true);
                 btnGet.SetActive(false);
@@ -153,9 +153,9 @@ namespace com.game.module.InvestPlan
             for (int i = 0; i < giftData.reward.Count; i++)
             {
                 CommonNewItemsAlertView.Instance.addOneGoods((uint)giftData.reward[i].key, (uint)giftData.reward[i].val);
-                CommonNewItemsAlertView.Instance.setTitle(LanguageManager.GetWord("HaoliItem_800"));
-                CommonNewItemsAlertView.Instance.addComplete();
             }
+            CommonNewItemsAlertView.Instance.setTitle(LanguageManager.GetWord("HaoliItem_800"));
+            CommonNewItemsAlertView.Instance.addComplete();
         }
 
         public void BuyOk()

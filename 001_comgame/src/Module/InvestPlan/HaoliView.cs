@@ -52,6 +52,7 @@ namespace com.game.module.InvestPlan
 
         protected override void HandleAfterOpenView()
         {
+            activityInfo = null;
             foreach (PCustomDataType.PSuperGift item in InvestPlanMode.Instance.HaoliInfo)
             {
                 if (item.id == activitiesId)
@@ -127,6 +128,7 @@ namespace com.game.module.InvestPlan
         public override void DataUpdated(object sender, int code)
         {
             if (code == InvestPlanMode.Instance.UPDATE_HAOLI_REWARD
+                && activityInfo != null
                 && activityInfo.type == InvestPlanMode.Instance.RewardHaoliType
                 && activitiesId == InvestPlanMode.Instance.RewardHaoliId)
             {

@@ -94,7 +94,7 @@ namespace com.game.module.InvestPlan
 
         private void InitHaoliToggle()
         {
-            if (InvestPlanMode.Instance.ActivitiesData != null)
+            if (InvestPlanMode.Instance.HaoliInfo != null)
             {
                 foreach (PCustomDataType.PSuperGift item in InvestPlanMode.Instance.HaoliInfo)
                 {

@@ -296,7 +296,7 @@ namespace com.game.module.login
                     if (r == 0)
                     {
                         List<int> l = new List<int>();
-                        JsonData list = data["list"];
+                        JsonData list = data.ContainsKey("list") ? data["list"] : null;
                         // A missing or non-array "list" stores an empty list.
                         if (list != null && list.IsArray)
                         {

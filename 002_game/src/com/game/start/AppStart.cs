@@ -121,12 +121,15 @@ namespace com.game.start
 					}
 					Component component = base.gameObject.AddComponent(type);
 					Debug.Log("gameObject.AddComponent(type) main == null " + (component == null));
-					assetBundle.Unload(false);
-					www.Dispose();
 				}
 				catch (Exception ex)
 				{
-                    Debug.Log("Exception" + ex.StackTrace);
+                    Debug.LogError("Exception: " + ex);
+				}
+				finally
+				{
+					assetBundle.Unload(false);
+					www.Dispose();
 				}
 			}
 		}

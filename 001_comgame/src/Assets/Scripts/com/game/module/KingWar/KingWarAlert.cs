@@ -89,7 +89,7 @@ namespace Assets.Scripts.com.game.module.KingWar
                     break;
             }
             SysKingwarFinals finalData = BaseDataMgr.instance.GetDataById<SysKingwarFinals>((uint)rank);
-            if (finalData.server_awards.Length > 1)
+            if (finalData.server_awards.Length > 0)
             {
                 if (finalData.server_awards[0].Length > 1)
                 {
@@ -97,7 +97,7 @@ namespace Assets.Scripts.com.game.module.KingWar
                     reward1.updateGoodsSprite();
                     reward1.setItemCount((uint)finalData.server_awards[0][1]);
                 }
-                if (finalData.server_awards[1].Length > 1)
+                if (finalData.server_awards.Length > 1 && finalData.server_awards[1].Length > 1)
                 {
                     reward2.setGoods((uint)finalData.server_awards[1][0]);
                     reward2.updateGoodsSprite();
