@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using com.game;
 using com.game.module.login;
@@ -95,6 +96,13 @@ public static class Game
     public static string Text(string path)
     {
         return Find<UILabel>(path).text;
+    }
+
+    /// <summary>The singleton Instance of a main-code type that is internal to its assembly.</summary>
+    public static object Internal(string typeName)
+    {
+        return typeof(Main).Assembly.GetType(typeName)
+            .GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
     }
 
     /// <summary>A click, as the player's touch would send it.</summary>

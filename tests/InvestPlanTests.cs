@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Assets.Plugins.SDKManager;
 using com.game;
 using com.game.manager;
@@ -149,8 +147,8 @@ public class InvestPlanTests
         Game.RunFrames(30);
         if (!superGifts)
         {
-            Type mode = typeof(InvestPlanMainView).Assembly.GetType("com.game.module.InvestPlan.InvestPlanMode");
-            mode.GetProperty("HaoliInfo").SetValue(mode.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null), null);
+            object mode = Game.Internal("com.game.module.InvestPlan.InvestPlanMode");
+            mode.GetType().GetProperty("HaoliInfo").SetValue(mode, null);
         }
         InvestPlanMainView.Instance.CloseView();
         Game.Click("UIRoot/MainInterfaceView/btn_invest");
@@ -160,9 +158,8 @@ public class InvestPlanTests
     /// <summary>Calls InvestPlanControl, which is internal to the main code, as the login and the platform do.</summary>
     private static void Control(string method, params object[] args)
     {
-        Type type = typeof(InvestPlanMainView).Assembly.GetType("com.game.module.InvestPlan.InvestPlanControl");
-        object control = type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
-        type.GetMethod(method).Invoke(control, args);
+        object control = Game.Internal("com.game.module.InvestPlan.InvestPlanControl");
+        control.GetType().GetMethod(method).Invoke(control, args);
     }
 
     private static GameObject Tab(string name)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Assets.Plugins.SDKManager;
 using Assets.Scripts.com.game.module.KingWar;
 using Com.Game;
@@ -256,9 +255,8 @@ public class MallTests
         Assert.Equal(new string[] { "pay-10001-1 6", "pay-10001-2 30" }, Confirmed());
 
         // TestPay has no caller, and PayView is internal.
-        Type payView = typeof(MallMainView).Assembly.GetType("com.game.module.Mall.PayView");
-        object view = payView.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
-        Action testPay = () => payView.GetMethod("TestPay").Invoke(view, null);
+        object view = Game.Internal("com.game.module.Mall.PayView");
+        Action testPay = () => view.GetType().GetMethod("TestPay").Invoke(view, null);
         sdk.RetCode = null;
         testPay();
         Assert.Equal("0 10 Diamonds", sdk.Pays[1].amount + " " + sdk.Pays[1].productNum + " " + sdk.Pays[1].productName);
