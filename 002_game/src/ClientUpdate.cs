@@ -51,7 +51,7 @@ public class ClientUpdate
         string localListPath = GetLocalAssetBundlePath(FILE_LIST, true);
         Dictionary<string, AssetFileDes> localFiles = ReadFileList(File.Exists(localListPath) ? File.ReadAllLines(localListPath) : new string[0]);
 
-        AppStart.StepLog(statsUrl, AppStart.START_STEP_ASSSET_UPDATE_SERVERGET_START);
+        AppStart.StepLog(statsUrl, AppStart.START_STEP_ASSET_UPDATE_SERVERGET_START);
         WWW listWWW = new WWW(updateUrl + FILE_LIST);
         yield return listWWW;
         if (listWWW.error != null)

@@ -14,7 +14,7 @@ namespace com.game.start
 
 		public const ushort START_STEP_ASSET_UPDATE_START = 8002;
 
-		public const ushort START_STEP_ASSSET_UPDATE_SERVERGET_START = 8003;
+		public const ushort START_STEP_ASSET_UPDATE_SERVERGET_START = 8003;
 
 		public const ushort START_STEP_ASSET_UPDATE_SERVERGET_OVER = 8004;
 
@@ -61,7 +61,7 @@ namespace com.game.start
 			}
 			if (ResourceLoadMode == 2)
 			{
-				StartCoroutine(ClientUpdate.ClientStart(base.gameObject, new UpdateFinish(APP_Start), false));
+				StartCoroutine(ClientUpdate.ClientStart(gameObject, APP_Start, false));
 			}
 			else
 			{
@@ -76,7 +76,7 @@ namespace com.game.start
 
 		public void APP_Start()
 		{
-			StepLog(null, 8005);
+			StepLog(null, START_STEP_ASSET_UPDATED);
 			StartCoroutine(LoadMain());
 		}
 
@@ -105,21 +105,21 @@ namespace com.game.start
 					if (ResourceLoadMode == 1)
 					{
 						Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
-						foreach (Assembly assembly2 in assemblies)
+						foreach (Assembly loaded in assemblies)
 						{
-							if (assembly2.FullName.StartsWith("Assembly-CSharp,"))
+							if (loaded.FullName.StartsWith("Assembly-CSharp,"))
 							{
-								Type type2 = assembly2.GetType("com.game.Main");
-								if (type2 != null)
+								Type loadedType = loaded.GetType("com.game.Main");
+								if (loadedType != null)
 								{
-									type = type2;
+									type = loadedType;
 									Debug.Log("Use current Main Assembly.....");
 								}
 								break;
 							}
 						}
 					}
-					Component component = base.gameObject.AddComponent(type);
+					Component component = gameObject.AddComponent(type);
 					Debug.Log("gameObject.AddComponent(type) main == null " + (component == null));
 				}
 				catch (Exception ex)
@@ -137,7 +137,7 @@ namespace com.game.start
 		public void SetSDKType(string value)
 		{
 			SDKType = value;
-			StepLog(null, 8001);
+			StepLog(null, START_STEP_SET_SDKTYPE);
 		}
 
 		public void SetApkInfo(string value)
@@ -145,15 +145,15 @@ namespace com.game.start
 			versionCode = value;
             if (SDKType == SDKChannelConstants.SDK_GOOGLEPLAY_TW || SDKType == SDKChannelConstants.SDK_GOOGLEPLAYAD_TW || SDKType == "001005" || SDKType == "000004" || SDKType == "000005" || SDKType == "000006" || SDKType == "002001")
 			{
-				base.gameObject.AddComponent(typeof(UpdateDataManager));
+				gameObject.AddComponent(typeof(UpdateDataManager));
 			}
 		}
 
 		public byte[] GetBytes(TextAsset text)
 		{
-			byte[] array = new byte[text.bytes.Length - 32];
-			Array.Copy(text.bytes, 24, array, 0, array.Length);
-			return array;
+			byte[] code = new byte[text.bytes.Length - 32];
+			Array.Copy(text.bytes, 24, code, 0, code.Length);
+			return code;
 		}
 
 		public static void StepLog(string url, int step)
@@ -173,22 +173,15 @@ namespace com.game.start
 			logCache.Add(step, step);
 			if (url == null)
 			{
-				url = ((SDKType == SDKChannelConstants.SDK_NOSDK_FANTI || SDKType == SDKChannelConstants.SDK_OFFICIAL_TW || SDKType == SDKChannelConstants.SDK_OFFICIAL_IOS_TW || SDKType == SDKChannelConstants.SDK_GOOGLEPLAY_TW || SDKType == SDKChannelConstants.SDK_GOOGLEPLAYAD_TW) ? "http://stats-intl.example:8001/load_step" : "http://stats.example:8001/load_step");
+				url = (SDKType == SDKChannelConstants.SDK_NOSDK_FANTI || SDKType == SDKChannelConstants.SDK_OFFICIAL_TW || SDKType == SDKChannelConstants.SDK_OFFICIAL_IOS_TW || SDKType == SDKChannelConstants.SDK_GOOGLEPLAY_TW || SDKType == SDKChannelConstants.SDK_GOOGLEPLAYAD_TW) ? "http://stats-intl.example:8001/load_step" : "http://stats.example:8001/load_step";
 			}
-			string text = url;
-			url = text + "?cmd=set&step=" + step;
-			string text2 = url;
-			url = text2 + "&imei=" + WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier);
-			string text3 = url;
-			url = text3 + "&platform=" + WWW.EscapeURL(SDKType);
-			string text4 = url;
-			url = text4 + "&os=" + WWW.EscapeURL(SystemInfo.operatingSystem);
-			string text5 = url;
-			url = text5 + "&os_version=2.3.4";
-			string text6 = url;
-			url = text6 + "&device=" + WWW.EscapeURL(SystemInfo.deviceModel);
-			string text7 = url;
-			url = text7 + "&screen=" + WWW.EscapeURL(Screen.width + "*" + Screen.height);
+			url += "?cmd=set&step=" + step;
+			url += "&imei=" + WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier);
+			url += "&platform=" + WWW.EscapeURL(SDKType);
+			url += "&os=" + WWW.EscapeURL(SystemInfo.operatingSystem);
+			url += "&os_version=2.3.4";
+			url += "&device=" + WWW.EscapeURL(SystemInfo.deviceModel);
+			url += "&screen=" + WWW.EscapeURL(Screen.width + "*" + Screen.height);
 			This.StartCoroutine(realStepLog(url));
 		}
 
