@@ -3,6 +3,7 @@ using UnityEngine;
 using Com.Game.Module.Waiting;
 using Com.Game.Module.CommonNewItemsAlert;
 using com.game.module.test;
+using com.game.module.Activity;
 using com.game.module.LoginAward;
 using com.game.manager;
 using com.game.vo;
@@ -172,23 +173,23 @@ namespace Com.Game.Module.Activity
 			tabGrid.Reposition();
 
             tab_zx.onStateChange = tab_wx.onStateChange = tab_dj.onStateChange = tab_dl.onStateChange = tab_payback.onStateChange = tab_cdkey.onStateChange = tab_zl.onStateChange = CheckBoxStateChange;
-            ActivityRewardView dengLu = new ActivityRewardView();
-            dengLu.type = 1000004;
-            dengLu.buildView(FindChild("right_zx"));
-            viewDic.Add(dengLu.type, dengLu);
+            ActivityRewardView zaiXian = new ActivityRewardView();
+            zaiXian.type = ActivityConstant.ONLINE_REWARD;
+            zaiXian.buildView(FindChild("right_zx"));
+            viewDic.Add(zaiXian.type, zaiXian);
 
             ActivityRewardView dengJi = new ActivityRewardView();
-            dengJi.type = 1000003;
+            dengJi.type = ActivityConstant.LEVEL_REWARD;
             dengJi.buildView(FindChild("right_dj"));
             viewDic.Add(dengJi.type, dengJi);
 
             ActivityRewardView lianXu = new ActivityRewardView();
-            lianXu.type = 1000001;
+            lianXu.type = ActivityConstant.LOGIN_REWARD;
             lianXu.buildView(FindChild("right_dl"));
             viewDic.Add(lianXu.type, lianXu);
 
 			ActivityRewardView zhanliView = new ActivityRewardView ();
-			zhanliView.type = 1000005;
+			zhanliView.type = ActivityConstant.ZHANLI_REWARD;
 			zhanliView.buildView (FindChild ("right_zl"));
 			viewDic.Add (zhanliView.type, zhanliView);
 			
@@ -255,8 +256,8 @@ namespace Com.Game.Module.Activity
 
             switch (code)
             {
-                case 1:
-                    ActivityRewardView dengLuView = viewDic[1000001];
+                case ActivityMode.UPDATE_AWARD_INFO:
+                    ActivityRewardView dengLuView = viewDic[ActivityConstant.LOGIN_REWARD];
                     foreach (byte item in Singleton<ActivityMode>.Instance.Status)
                     {
                         dengLuView.setItemStatus(item - 1, StatusReward.hadGet);
@@ -264,7 +265,7 @@ namespace Com.Game.Module.Activity
                     hhhd_dl.SetActive(false);
                     for (int i = 0; i < Singleton<ActivityMode>.Instance.Day; i++)
                     {
-                        if ((byte)dengLuView.statusList[i] == 0)
+                        if (dengLuView.statusList[i] == StatusReward.cantGet)
                         {
                             dengLuView.setItemStatus(i, StatusReward.Get);
                             hhhd_dl.SetActive(true);
@@ -289,8 +290,8 @@ namespace Com.Game.Module.Activity
                     dengLuView.InitItemList();
 
                     break;
-                case 2:
-                    dengLuView = viewDic[1000001];
+                case ActivityMode.UPDATE_GET_AWARD:
+                    dengLuView = viewDic[ActivityConstant.LOGIN_REWARD];
                     byte index = (byte)(Singleton<ActivityMode>.Instance.Day - 1);
                     dengLuView.setItemStatus(index, StatusReward.hadGet);
                     Singleton<ActivityMode>.Instance.LoginTips = false;
@@ -302,17 +303,17 @@ namespace Com.Game.Module.Activity
                             break;
                         }
                     }
-                    ActivityItem item1 = dengLuView.itemDic[index];
-                    Singleton<CommonNewItemsAlertView>.Instance.setGoodsList(item1.itemContainerList);
+                    ActivityItem gotItem = dengLuView.itemDic[index];
+                    Singleton<CommonNewItemsAlertView>.Instance.setGoodsList(gotItem.itemContainerList);
                     Singleton<CommonNewItemsAlertView>.Instance.addComplete();
                     Singleton<CommonNewItemsAlertView>.Instance.setTitle(LanguageManager.GetWord("ActivityView_100"));
                     hhhd_dl.SetActive(Singleton<ActivityMode>.Instance.LoginTips);
                     dengLuView.itemCreater.Reposition();
                     break;
-                case 3:
-                    ActivityRewardView dengLuZiXunView = viewDic[1000004];
-                    tab_zx.SetActive(Singleton<ActivityMode>.Instance.OnlineGiftType < dengLuZiXunView.giftList.Count);
-                    dengLuZiXunView.view.SetActive(Singleton<ActivityMode>.Instance.OnlineGiftType < dengLuZiXunView.giftList.Count);
+                case ActivityMode.ONLINE_GIFT_INFO:
+                    ActivityRewardView zaiXianView = viewDic[ActivityConstant.ONLINE_REWARD];
+                    tab_zx.SetActive(Singleton<ActivityMode>.Instance.OnlineGiftType < zaiXianView.giftList.Count);
+                    zaiXianView.view.SetActive(Singleton<ActivityMode>.Instance.OnlineGiftType < zaiXianView.giftList.Count);
                     tabGrid.Reposition();
                     if (!this.gameObject.activeInHierarchy)
                     {
@@ -338,25 +339,25 @@ namespace Com.Game.Module.Activity
 
                     for (int i = 0; i < Singleton<ActivityMode>.Instance.OnlineGiftType; i++)
                     {
-                        dengLuZiXunView.setItemStatus(i, StatusReward.hadGet);
+                        zaiXianView.setItemStatus(i, StatusReward.hadGet);
                     }
-                    if (Singleton<ActivityMode>.Instance.OnlineGiftTime == 0 && Singleton<ActivityMode>.Instance.OnlineGiftType < dengLuZiXunView.giftList.Count)
+                    if (Singleton<ActivityMode>.Instance.OnlineGiftTime == 0 && Singleton<ActivityMode>.Instance.OnlineGiftType < zaiXianView.giftList.Count)
                     {
                         gongGaoObj.SetActive(false);
                         descObj.SetActive(true);
-                        dengLuZiXunView.setItemStatus(Singleton<ActivityMode>.Instance.OnlineGiftType, StatusReward.Get);
+                        zaiXianView.setItemStatus(Singleton<ActivityMode>.Instance.OnlineGiftType, StatusReward.Get);
                     }
-                    dengLuZiXunView.InitItemList();
+                    zaiXianView.InitItemList();
                     break;
-                case 4:
-                    dengLuZiXunView = viewDic[1000004];
-                    dengLuZiXunView.setItemStatus(Singleton<ActivityMode>.Instance.OnlineGiftType - 1, StatusReward.hadGet);
-                    if (Singleton<ActivityMode>.Instance.OnlineGiftType < dengLuZiXunView.giftList.Count)
+                case ActivityMode.ONLINE_GIFT_AWAR:
+                    zaiXianView = viewDic[ActivityConstant.ONLINE_REWARD];
+                    zaiXianView.setItemStatus(Singleton<ActivityMode>.Instance.OnlineGiftType - 1, StatusReward.hadGet);
+                    if (Singleton<ActivityMode>.Instance.OnlineGiftType < zaiXianView.giftList.Count)
                     {
-                        Singleton<ActivityMode>.Instance.OnlineGiftTime = (dengLuZiXunView.giftList[Singleton<ActivityMode>.Instance.OnlineGiftType].type - dengLuZiXunView.giftList[Singleton<ActivityMode>.Instance.OnlineGiftType - 1].type) * 60;
+                        Singleton<ActivityMode>.Instance.OnlineGiftTime = (zaiXianView.giftList[Singleton<ActivityMode>.Instance.OnlineGiftType].type - zaiXianView.giftList[Singleton<ActivityMode>.Instance.OnlineGiftType - 1].type) * 60;
                         lastTime = Singleton<ActivityMode>.Instance.OnlineGiftTime;
-                        ActivityItem item2 = dengLuZiXunView.itemDic[(byte)(Singleton<ActivityMode>.Instance.OnlineGiftType - 1)];
-                        Singleton<CommonNewItemsAlertView>.Instance.setGoodsList(item2.itemContainerList);
+                        gotItem = zaiXianView.itemDic[(byte)(Singleton<ActivityMode>.Instance.OnlineGiftType - 1)];
+                        Singleton<CommonNewItemsAlertView>.Instance.setGoodsList(gotItem.itemContainerList);
                         Singleton<CommonNewItemsAlertView>.Instance.addComplete();
                         Singleton<CommonNewItemsAlertView>.Instance.setTitle(LanguageManager.GetWord("ActivityView_300"));
                     }
@@ -365,17 +366,17 @@ namespace Com.Game.Module.Activity
 
                     }
                     hhhd_zx.SetActive(false);
-                    dengLuZiXunView.itemCreater.Reposition();
+                    zaiXianView.itemCreater.Reposition();
                     break;
-                case 5:
-                    ActivityRewardView dengJiView = viewDic[1000003];
-                    int tmp = 0;
+                case ActivityMode.LEVEL_GIFT_INFO:
+                    ActivityRewardView dengJiView = viewDic[ActivityConstant.LEVEL_REWARD];
+                    int canRewardNum = 0;
                     for (int i = 0; i < dengJiView.giftList.Count; i++)
                     {
                         if (dengJiView.giftList[i].type <= MeVo.instance.Level)
                         {
                             dengJiView.setItemStatus(i, StatusReward.Get);
-                            tmp++;
+                            canRewardNum++;
                         }
                     }
                     foreach (byte item in Singleton<ActivityMode>.Instance.LevelGiftList)
@@ -386,13 +387,13 @@ namespace Com.Game.Module.Activity
                         }
                     }
 
-                    Singleton<ActivityMode>.Instance.LevelTips = tmp > Singleton<ActivityMode>.Instance.LevelGiftList.Count;
+                    Singleton<ActivityMode>.Instance.LevelTips = canRewardNum > Singleton<ActivityMode>.Instance.LevelGiftList.Count;
                     hhhd_dj.SetActive(Singleton<ActivityMode>.Instance.LevelTips);
                     dengJiView.InitItemList();
                     break;
                 //领取等级礼包返回，更新UI，准备数据
-                case 6:
-                    dengJiView = viewDic[1000003];
+                case ActivityMode.LEVEL_GIFT_AWAR:
+                    dengJiView = viewDic[ActivityConstant.LEVEL_REWARD];
                     dengJiView.setItemStatus(Singleton<ActivityMode>.Instance.LevelGiftType - 1, StatusReward.hadGet); //设置已领取状态
                     Singleton<ActivityMode>.Instance.LevelTips = false;
                     foreach (StatusReward item in dengJiView.statusList)
@@ -405,21 +406,21 @@ namespace Com.Game.Module.Activity
                     }
                     hhhd_dj.SetActive(Singleton<ActivityMode>.Instance.LevelTips);
                     Singleton<CommonNewItemsAlertView>.Instance.setTitle(LanguageManager.GetWord("ActivityView_400"));
-                    ActivityItem item3 = dengJiView.itemDic[(byte)(Singleton<ActivityMode>.Instance.LevelGiftType - 1)]; ;
-                    Singleton<CommonNewItemsAlertView>.Instance.setGoodsList(item3.itemContainerList);
+                    gotItem = dengJiView.itemDic[(byte)(Singleton<ActivityMode>.Instance.LevelGiftType - 1)];
+                    Singleton<CommonNewItemsAlertView>.Instance.setGoodsList(gotItem.itemContainerList);
                     Singleton<CommonNewItemsAlertView>.Instance.addComplete();
                     dengJiView.itemCreater.Reposition();
                     break;
                 //显示战力奖励
-                case 8:
-                    ActivityRewardView zhanliView = viewDic[1000005];
-                    int tmp1 = 0;
+                case ActivityMode.ZHANLI_GIFT_INFO:
+                    ActivityRewardView zhanliView = viewDic[ActivityConstant.ZHANLI_REWARD];
+                    canRewardNum = 0;
                     for (int i = 0; i < zhanliView.giftList.Count; i++)
                     {
 						if (zhanliView.giftList[i].type <= MeVo.instance.FightPoint)
                         {
 							zhanliView.setItemStatus(i, StatusReward.Get);
-                            tmp1++;
+                            canRewardNum++;
                         }
                     }
                     foreach (byte item in Singleton<ActivityMode>.Instance.ZhanliGiftList)
@@ -430,16 +431,16 @@ namespace Com.Game.Module.Activity
                         }
                     }
 
-                    Singleton<ActivityMode>.Instance.ZhanliTips = tmp1 > Singleton<ActivityMode>.Instance.ZhanliGiftList.Count;
+                    Singleton<ActivityMode>.Instance.ZhanliTips = canRewardNum > Singleton<ActivityMode>.Instance.ZhanliGiftList.Count;
                     hhhd_zl.SetActive(Singleton<ActivityMode>.Instance.ZhanliTips);
 					zhanliView.InitItemList();
                     break;
                 //领取战力礼包返回，更新UI，准备数据
-                case 9:
-					ActivityRewardView dengZhanliView = viewDic[1000005];
-					dengZhanliView.setItemStatus((int)Singleton<ActivityMode>.Instance.ZhanliGiftType - 1, StatusReward.hadGet); //设置已领取状态
+                case ActivityMode.ZHANLI_GIFT_AWAR:
+					zhanliView = viewDic[ActivityConstant.ZHANLI_REWARD];
+					zhanliView.setItemStatus((int)Singleton<ActivityMode>.Instance.ZhanliGiftType - 1, StatusReward.hadGet); //设置已领取状态
                     Singleton<ActivityMode>.Instance.ZhanliTips = false;
-					foreach (StatusReward item in dengZhanliView.statusList)
+					foreach (StatusReward item in zhanliView.statusList)
                     {
                         if (item == StatusReward.Get)
                         {
@@ -449,12 +450,12 @@ namespace Com.Game.Module.Activity
                     }
                     hhhd_zl.SetActive(Singleton<ActivityMode>.Instance.ZhanliTips);
                     Singleton<CommonNewItemsAlertView>.Instance.setTitle(LanguageManager.GetWord("ActivityView_1000"));
-					ActivityItem item4 = dengZhanliView.itemDic[(byte)(Singleton<ActivityMode>.Instance.ZhanliGiftType - 1)];
-                    Singleton<CommonNewItemsAlertView>.Instance.setGoodsList(item4.itemContainerList);
+					gotItem = zhanliView.itemDic[(byte)(Singleton<ActivityMode>.Instance.ZhanliGiftType - 1)];
+                    Singleton<CommonNewItemsAlertView>.Instance.setGoodsList(gotItem.itemContainerList);
                     Singleton<CommonNewItemsAlertView>.Instance.addComplete();
-                    dengZhanliView.itemCreater.Reposition();
+                    zhanliView.itemCreater.Reposition();
                     break;
-                case 7:
+                case ActivityMode.GONGGAO_INFO:
                     break;
             }
 
@@ -495,7 +496,7 @@ namespace Com.Game.Module.Activity
                     descObj.SetActive(true);
                     descLabel.text = LanguageManager.GetWord("ActivityView_500");
                     Singleton<CdKeyView>.Instance.CloseView();
-                    ActivityRewardView view = viewDic[1000004];
+                    ActivityRewardView view = viewDic[ActivityConstant.ONLINE_REWARD];
                     scrollView.scrollView = view.view.GetComponent<UIScrollView>();
                     MoveToNextCanGet(view);
                 }
@@ -505,7 +506,7 @@ namespace Com.Game.Module.Activity
                     descObj.SetActive(true);
                     descLabel.text = LanguageManager.GetWord("ActivityView_600");
                     Singleton<CdKeyView>.Instance.CloseView();
-                    ActivityRewardView view = viewDic[1000003];
+                    ActivityRewardView view = viewDic[ActivityConstant.LEVEL_REWARD];
                     scrollView.scrollView = view.view.GetComponent<UIScrollView>();
                     MoveToNextCanGet(view);
                 }
@@ -515,7 +516,7 @@ namespace Com.Game.Module.Activity
                     descObj.SetActive(true);
                     descLabel.text = LanguageManager.GetWord("ActivityView_700");
                     Singleton<CdKeyView>.Instance.CloseView();
-                    ActivityRewardView view = viewDic[1000001];
+                    ActivityRewardView view = viewDic[ActivityConstant.LOGIN_REWARD];
                     scrollView.scrollView = view.view.GetComponent<UIScrollView>();
                     MoveToNextCanGet(view);
                 }
@@ -525,7 +526,7 @@ namespace Com.Game.Module.Activity
 					descObj.SetActive(true);
 					descLabel.text = LanguageManager.GetWord("ActivityView_1100");
 					Singleton<CdKeyView>.Instance.CloseView();
-					ActivityRewardView view = viewDic[1000005];
+					ActivityRewardView view = viewDic[ActivityConstant.ZHANLI_REWARD];
 					scrollView.scrollView = view.view.GetComponent<UIScrollView>();
 					MoveToNextCanGet(view);
 				}
@@ -628,15 +629,15 @@ namespace Com.Game.Module.Activity
             {
                 var noticeMsg = Singleton<ActivityMode>.Instance.gongGaoMsg;
                 tabGongGao = new UIToggle[noticeMsg.info.Count];
-                GameObject objComponent;
+                GameObject tabObj;
                 UIToggle toggleComponent;
                 for (int i = 0; i < noticeMsg.info.Count; i++)
                 {
-                    objComponent = (GameObject)UnityEngine.Object.Instantiate(tab_gonggao);
-                    objComponent.gameObject.transform.parent = tabGrid.transform;
-                    objComponent.gameObject.transform.localPosition = Vector3.zero;
-                    objComponent.gameObject.transform.localScale = Vector3.one;
-                    toggleComponent = objComponent.GetComponent<UIToggle>();
+                    tabObj = (GameObject)UnityEngine.Object.Instantiate(tab_gonggao);
+                    tabObj.transform.parent = tabGrid.transform;
+                    tabObj.transform.localPosition = Vector3.zero;
+                    tabObj.transform.localScale = Vector3.one;
+                    toggleComponent = tabObj.GetComponent<UIToggle>();
                     if (toggleComponent != null)
                     {
                         toggleComponent.SetActive(true);
