@@ -163,7 +163,7 @@ namespace Com.Game.Module.Activity
         /// Set after the first type-2 notice and never cleared here, so later type-2 notices are
         /// ignored.
         /// </summary>
-        private bool isLoadIng;
+        private bool isNoticeLoaded;
         private void Fun_29_40(INetData data)
         {
             GiftActivityNoticeMsg_29_40 msg = new GiftActivityNoticeMsg_29_40();
@@ -183,14 +183,14 @@ namespace Com.Game.Module.Activity
             else
             {
                 // Types other than 1 and 2 are dropped. Type 2 raises no DataUpdate.
-                if (!isLoadIng && msg.type == 2)
+                if (!isNoticeLoaded && msg.type == 2)
                 {
-                    Singleton<ActivityMode>.Instance.activityNoticeMode = msg;
+                    Singleton<ActivityMode>.Instance.activityNoticeMsg = msg;
                     if (msg.info.Count >= 1)
                     {
                         Singleton<ActivityMode>.Instance.ShowGongGaoTips = true;
                     }
-                    isLoadIng = true;
+                    isNoticeLoaded = true;
                 }
 
             }

@@ -296,7 +296,7 @@ namespace Com.Game.Module.Activity
         public bool ShowGongGaoTips { get; set; }
 
         public GiftActivityNoticeMsg_29_40 gongGaoMsg;
-        public GiftActivityNoticeMsg_29_40 activityNoticeMode;
+        public GiftActivityNoticeMsg_29_40 activityNoticeMsg;
         
 
         public bool isGongGao;
@@ -335,11 +335,11 @@ namespace Com.Game.Module.Activity
         public PActivityNotice GetActivityNotice()
         {
             PActivityNotice activityInfo = null;
-            if(activityNoticeMode != null)
+            if(activityNoticeMsg != null)
             {
-                if (activityNum < activityNoticeMode.info.Count)
+                if (activityNum < activityNoticeMsg.info.Count)
                 {
-                    activityInfo = activityNoticeMode.info[activityNum];
+                    activityInfo = activityNoticeMsg.info[activityNum];
                 }
                 else
                 {
@@ -349,7 +349,7 @@ namespace Com.Game.Module.Activity
                 activityNum++;
             }
             // The tip stays on only while notices remain after this one.
-            if (activityNoticeMode != null && activityNum < activityNoticeMode.info.Count)
+            if (activityNoticeMsg != null && activityNum < activityNoticeMsg.info.Count)
             {
                 ShowGongGaoTips = true;
             }
