@@ -86,11 +86,10 @@ namespace com.game.module.InvestPlan
             int dataCount = activityInfo.data.Count;
             for (int i = 0; i < dataCount - haoliCount; i++)
             {
-                UnityEngine.Object obj = UnityEngine.Object.Instantiate(itemMode);
-                UnityEngine.GameObject itemObj = obj as UnityEngine.GameObject;
+                UnityEngine.GameObject itemObj = UnityEngine.Object.Instantiate(itemMode) as UnityEngine.GameObject;
                 HaoliItem haoliItem = new HaoliItem(itemObj);
-                itemObj.gameObject.name = itemMode.gameObject.name;
-                itemObj.transform.parent = itemMode.transform.parent.transform;
+                itemObj.name = itemMode.name;
+                itemObj.transform.parent = itemMode.transform.parent;
                 itemObj.transform.localPosition = UnityEngine.Vector3.zero;
                 itemObj.transform.localRotation = UnityEngine.Quaternion.identity;
                 itemObj.transform.localScale = UnityEngine.Vector3.one;

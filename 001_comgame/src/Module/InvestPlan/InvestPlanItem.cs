@@ -9,7 +9,7 @@ namespace com.game.module.InvestPlan
 
     public class InvestPlanItem
     {
-        public UnityEngine.GameObject guildGameObejct;
+        public UnityEngine.GameObject item;
         public PlanVo planInfo;
         
         private UILabel labCondition;
@@ -25,25 +25,25 @@ namespace com.game.module.InvestPlan
 
         public void Init(UnityEngine.GameObject obj)
         {
-            guildGameObejct = obj;
-            guildGameObejct.SetActive(false);
+            item = obj;
+            item.SetActive(false);
             initView();
         }
 
         private void initView()
         {
-            btnGet = NGUITools.FindInChild<Button>(guildGameObejct, "btn_quxiao");
-            labCondition = NGUITools.FindInChild<UILabel>(guildGameObejct, "condition");
-            labInfo = NGUITools.FindInChild<UILabel>(guildGameObejct, "info");
-            hasGet = NGUITools.FindInChild<UISprite>(guildGameObejct, "hasget");
-            UnityEngine.GameObject itemIcon = NGUITools.FindChild(guildGameObejct, "reward");
+            btnGet = NGUITools.FindInChild<Button>(item, "btn_quxiao");
+            labCondition = NGUITools.FindInChild<UILabel>(item, "condition");
+            labInfo = NGUITools.FindInChild<UILabel>(item, "info");
+            hasGet = NGUITools.FindInChild<UISprite>(item, "hasget");
+            UnityEngine.GameObject itemIcon = NGUITools.FindChild(item, "reward");
             rewardContainer = NGUITools.AddMissingComponent<ItemContainer>(itemIcon);
             rewardContainer.initContainer();
             ItemManager.Instance.InitItem(rewardContainer, ItemManager.Instance.EMPTY_ICON, ItemType.BaseGoods);
             btnGet.onClick = GetOnClick;
         }
 
-        public void SePlanInfo(PlanVo planInfo)
+        public void SetPlanInfo(PlanVo planInfo)
         {
             this.planInfo = planInfo;
             labCondition.text = LanguageManager.GetWord("InvestPlanItem_100") + planInfo.level + LanguageManager.GetWord("InvestPlanItem_200");
@@ -55,7 +55,7 @@ namespace com.game.module.InvestPlan
             }
             else
             {
-                if (InvestPlanView.Instance.hasBuy && com.game.vo.MeVo.instance.Level >= planInfo.level)
+                if (InvestPlanView.Instance.hasBuy && MeVo.instance.Level >= planInfo.level)
                 {
                     btnGet.label.text = LanguageManager.GetWord("InvestPlanItem_400");
                     btnGet.isEnabled = true;
@@ -76,7 +76,7 @@ namespace com.game.module.InvestPlan
             rewardContainer.setGoods(planInfo.rewardId);
             rewardContainer.updateGoodsSprite();
             rewardContainer.setItemCount(planInfo.num);
-            guildGameObejct.SetActive(true);
+            item.SetActive(true);
         }
 
         private void GetOnClick(UnityEngine.GameObject go)

@@ -80,7 +80,7 @@ namespace com.game.module.InvestPlan
                     labName.text = item.tag;
                     activitieTypeToggle.SetActive(true);
                     UIToggle activitieToggle = activitieTypeToggle.GetComponent<UIToggle>();
-                    activitieToggle.onStateChange = new UIToggle.OnStateChange(onToggleChange);
+                    activitieToggle.onStateChange = onToggleChange;
                     if (!setToggle && openType != OpenType.Investplan)
                     {
                         setToggle = true;
@@ -104,7 +104,7 @@ namespace com.game.module.InvestPlan
                     labName.text = item.tag;
                     activitieTypeToggle.SetActive(true);
                     UIToggle activitieToggle = activitieTypeToggle.GetComponent<UIToggle>();
-                    activitieToggle.onStateChange = new UIToggle.OnStateChange(onToggleChange);
+                    activitieToggle.onStateChange = onToggleChange;
                     if (!setToggle && openType != OpenType.Investplan)
                     {
                         setToggle = true;
@@ -211,14 +211,12 @@ namespace com.game.module.InvestPlan
                     InvestPlanView.Instance.CloseView();
                     HaoliView.Instance.CloseView();
                     ActivitiesView.Instance.OpenView(ushort.Parse(UIToggle.current.name));
-                    UILabel labName = NGUITools.FindInChild<UILabel>(UIToggle.current.gameObject, "name");
                 }
                 else if (labHaoliToggle.Contains(UIToggle.current.gameObject))
                 {
                     InvestPlanView.Instance.CloseView();
                     ActivitiesView.Instance.CloseView();
                     HaoliView.Instance.OpenView(ushort.Parse(UIToggle.current.name));
-                    UILabel labName = NGUITools.FindInChild<UILabel>(UIToggle.current.gameObject, "name");
                 }
             }
         }

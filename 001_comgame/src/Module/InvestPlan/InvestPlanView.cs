@@ -48,7 +48,7 @@ namespace com.game.module.InvestPlan
             grid.onReposition = scrollView.ResetPosition;
 
             getReward.text = LanguageManager.GetWord("InvestPlanView_100");
-            SysInvestmentVo planVo = BaseDataMgr.instance.GetDataById<SysInvestmentVo>((uint)defaultPlanId);
+            SysInvestmentVo planVo = BaseDataMgr.instance.GetDataById<SysInvestmentVo>(defaultPlanId);
             buyCost.text = planVo.price.ToString();
             buyCondition.text = LanguageManager.GetWord("InvestPlanView_200") + planVo.vip_limit + LanguageManager.GetWord("InvestPlanView_300");
 
@@ -109,11 +109,11 @@ namespace com.game.module.InvestPlan
 
         private void UpdateGridItems()
         {
-            List<uint> get = new List<uint>();
+            List<uint> gotPlanIds = new List<uint>();
             if (Singleton<InvestPlanMode>.Instance.investItems.Count > 0)
             {
                 hasBuy = true;
-                get = Singleton<InvestPlanMode>.Instance.investItems[0].value;
+                gotPlanIds = Singleton<InvestPlanMode>.Instance.investItems[0].value;
                 btnBuy.label.text = LanguageManager.GetWord("InvestPlanView_400");
                 NGUITools.SetButtonEnabled(btnBuy, false);
             }
@@ -129,22 +129,22 @@ namespace com.game.module.InvestPlan
 
             for (int i = 0; i < planlength - investlength; ++i)
             {
-                GameObject gameObject = Object.Instantiate(baseGridItem) as GameObject;
-                gameObject.name = baseGridItem.gameObject.name;
-                gameObject.transform.parent = baseGridItem.transform.parent.transform;
-                gameObject.transform.localPosition = Vector3.zero;
-                gameObject.transform.localRotation = Quaternion.identity;
-                gameObject.transform.localScale = Vector3.one;
-                NGUITools.SetLayer(gameObject, LayerMask.NameToLayer("NGUI"));
+                GameObject itemObj = Object.Instantiate(baseGridItem) as GameObject;
+                itemObj.name = baseGridItem.name;
+                itemObj.transform.parent = baseGridItem.transform.parent;
+                itemObj.transform.localPosition = Vector3.zero;
+                itemObj.transform.localRotation = Quaternion.identity;
+                itemObj.transform.localScale = Vector3.one;
+                NGUITools.SetLayer(itemObj, LayerMask.NameToLayer("NGUI"));
                 InvestPlanItem invest = new InvestPlanItem();
-                invest.Init(gameObject);
+                invest.Init(itemObj);
                 investItemList.Add(invest);
             }
 
             for (int j = 0; j < _planVos.Count; j++)
             {
                 _planVos[j].hasGet = false;
-                if (hasBuy && get.Contains((uint)_planVos[j].planId))
+                if (hasBuy && gotPlanIds.Contains(_planVos[j].planId))
                 {
                     _planVos[j].hasGet = true;
                 }
@@ -154,11 +154,11 @@ namespace com.game.module.InvestPlan
             {
                 if (i < planlength)
                 {
-                    investItemList[i].SePlanInfo(_planVos[i]);
+                    investItemList[i].SetPlanInfo(_planVos[i]);
                 }
                 else
                 {
-                    investItemList[i].guildGameObejct.SetActive(false);
+                    investItemList[i].item.SetActive(false);
                 }
             }
             if (!getingReward)
