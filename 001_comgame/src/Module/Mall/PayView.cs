@@ -126,11 +126,8 @@ namespace com.game.module.Mall
             else
             {
                 SysVipInfoVo vipInfoVo = BaseDataMgr.instance.GetVIPInfoVo(vipLevel + 1);
-                uint tempExp = (uint)vipInfoVo.exp - exp;
-
-                uint remainderDiamond = tempExp * 20;
-                uint remainderMoney = tempExp;
-                float progress = (float)exp / vipInfoVo.exp != 0 ? (float)exp / vipInfoVo.exp : 0;
+                uint remainderMoney = (uint)vipInfoVo.exp - exp;
+                float progress = (float)exp / vipInfoVo.exp;
 
                 lblRechargeTips.text = LanguageManager.GetWord("PayView_300") + string.Format("[03cc04]{0}[-]", remainderMoney) + LanguageManager.GetWord("PayView_400") + LanguageManager.GetWord("PayView_500") + (vipLevel + 1);
                 vipExpSplider.value = progress;
@@ -179,9 +176,7 @@ namespace com.game.module.Mall
 
             foreach (SysPay info in dic.Values)
             {
-                MONEY_PAY_MODE payMode = MallMainView.currSelectPayMode;
-                int iMode = (int)payMode;
-                if (info.pay_mode != iMode)
+                if (info.pay_mode != (int)MallMainView.currSelectPayMode)
                 {
                     continue;
                 }
@@ -213,7 +208,7 @@ namespace com.game.module.Mall
 
         private void initGridItem(GameObject item, SysPay info)
         {
-            NGUITools.FindChild(item, "tj").SetActive(info.hot == 0 ? false : true);
+            NGUITools.FindChild(item, "tj").SetActive(info.hot != 0);
 
             var container = NGUITools.AddMissingComponent<ItemContainer>(NGUITools.FindChild(item, "item")).initContainer();
 
@@ -272,7 +267,7 @@ namespace com.game.module.Mall
             }
             else
             {
-                bool isFirstDouble = Singleton<MallMode>.Instance.moneyList != null && Singleton<MallMode>.Instance.moneyList.Contains(uint.Parse(info.money.ToString()));
+                bool isFirstDouble = Singleton<MallMode>.Instance.moneyList != null && Singleton<MallMode>.Instance.moneyList.Contains((uint)info.money);
                 if (!isFirstDouble && info.doublebonus > 0)
                 {
                     desc.text = "[03cc04]" + LanguageManager.GetWord("PayView_1100") + info.doublebonus + LanguageManager.GetWord("PayView_1200");
