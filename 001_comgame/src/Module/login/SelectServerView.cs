@@ -187,13 +187,13 @@ namespace com.game.module.login
             defaultSVObj = FindChild("firstList/2");
             defaultSVObj.GetComponent<Button>().onClick = SelectServer;
             
-            for(int i = 0; i < 12; i++)
+            for(int i = 0; i < severList.Length; i++)
             {
                 severList[i] = FindChild("severList/" + i);
                 severList[i].GetComponent<Button>().onClick = SelectServer;
             }
 
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < loginServerList.Length; i++)
             {
                 // Children of loginList are numbered from 1, so slot i is child i + 1.
                 loginServerList[i] = FindChild("loginList/" + (i + 1));
@@ -207,7 +207,7 @@ namespace com.game.module.login
             chkLoginServer = FindInChild<UIToggle>("logined");
             chkLoginServer.startsActive = false;
             labLoginServer = FindInChild<UILabel>("loginList/login_server/name");
-            EventDelegate.Add(chkLoginServer.onChange, new EventDelegate.Callback(LoginServerOnClick));
+            EventDelegate.Add(chkLoginServer.onChange, LoginServerOnClick);
 
             grid = FindInChild<UIGrid>("left/Grid");
             tabModel = FindChild("left/Grid/0");
@@ -291,7 +291,7 @@ namespace com.game.module.login
                 JsonData data = JsonMapper.ToObject(result);
                 if (data.IsObject)
                 {
-                    int r = (int)(data["result"]);
+                    int r = (int)data["result"];
                     // Any non-zero result is dropped without a message.
                     if (r == 0)
                     {
@@ -316,8 +316,7 @@ namespace com.game.module.login
         private void InitCurPath()
         {
 			List<int> curList = Singleton<SelectServerMode>.Instance.serverIdList;
-            int i;
-            for (i = 0; i < severList.Length; i++)
+            for (int i = 0; i < severList.Length; i++)
             {
                 severList[i].SetActive(false);
                 // This maps a slot to an index in the full list. Page 1, slot 3 is index 3 + 1 *
