@@ -9,6 +9,7 @@ using static com.game.Main;
 using com.game.consts;
 using com.game.Public.Message;
 using com.game.module.test;
+using Assets.Plugins.SDKManager;
 
 namespace Com.Game.Module.SystemSetting
 {
@@ -177,29 +178,29 @@ namespace Com.Game.Module.SystemSetting
             // is shown for every channel except the excluded ones and the English and traditional
             // Chinese builds.
             if (Application.platform == RuntimePlatform.IPhonePlayer
-                && (MySDKManager.SDKType == Assets.Plugins.SDKManager.SDKChannelConstants.SDK_PP
-                    || MySDKManager.SDKType == Assets.Plugins.SDKManager.SDKChannelConstants.SDK_KUAIYONG
-                || MySDKManager.SDKType == Assets.Plugins.SDKManager.SDKChannelConstants.SDK_IOS_JALREVIK || MySDKManager.SDKType==Assets.Plugins.SDKManager.SDKChannelConstants.SDK_TONGBUTUI
-                || MySDKManager.SDKType == Assets.Plugins.SDKManager.SDKChannelConstants.SDK_ITOOLS
-                || MySDKManager.SDKType == Assets.Plugins.SDKManager.SDKChannelConstants.SDK_AISI
+                && (MySDKManager.SDKType == SDKChannelConstants.SDK_PP
+                    || MySDKManager.SDKType == SDKChannelConstants.SDK_KUAIYONG
+                || MySDKManager.SDKType == SDKChannelConstants.SDK_IOS_JALREVIK || MySDKManager.SDKType==SDKChannelConstants.SDK_TONGBUTUI
+                || MySDKManager.SDKType == SDKChannelConstants.SDK_ITOOLS
+                || MySDKManager.SDKType == SDKChannelConstants.SDK_AISI
 ))
             {
                 btnChangeAccount.SetActive(true);
                 Debug.Log("User center on.");
             }
             else if (Application.platform == RuntimePlatform.Android
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_360
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_JALREVIK_TEST
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_BAIDU
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_DANGLE
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_CHACHAANDROID
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_HUAWEI
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_MUZHIWAN
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_OPPO
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_PPS
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_UCWEB
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_360
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_JALREVIK_TEST
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_BAIDU
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_DANGLE
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_CHACHAANDROID
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_HUAWEI
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_MUZHIWAN
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_OPPO
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_PPS
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_UCWEB
                 && !GameConst.IsEngMob()
-                && MySDKManager.SDKType != Assets.Plugins.SDKManager.SDKChannelConstants.SDK_XIAOMI
+                && MySDKManager.SDKType != SDKChannelConstants.SDK_XIAOMI
                 && !GameConst.IsFantiVer()
                 )
             {
@@ -267,8 +268,8 @@ namespace Com.Game.Module.SystemSetting
             // them. For example, a stored music volume of 30 shows as on, and if the toggle flips
             // on, the volume is written back as 50.
             togPlayer.value = !Singleton<SystemSettingMode>.Instance.HidePlayer;
-            togAudio.value = !(Singleton<SystemSettingMode>.Instance.EffectVolumn == 0);
-            togMusic.value = !(Singleton<SystemSettingMode>.Instance.SceneVolumn == 0);
+            togAudio.value = Singleton<SystemSettingMode>.Instance.EffectVolumn != 0;
+            togMusic.value = Singleton<SystemSettingMode>.Instance.SceneVolumn != 0;
             togChat.value = !Singleton<SystemSettingMode>.Instance.HideMainViewChat;
 
             togVWorld.value = Singleton<SystemSettingMode>.Instance.WorldVoice;
