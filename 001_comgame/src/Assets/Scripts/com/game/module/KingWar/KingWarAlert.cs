@@ -88,7 +88,7 @@ namespace Assets.Scripts.com.game.module.KingWar
                     txtRank.text = ColorUtils.GetColorText("[FFFFFF]", LanguageManager.GetWord("KingWarAlert_900")) + ColorUtils.GetColorText("[FED600]", LanguageManager.GetWord("KingWarAlert_1000"));
                     break;
             }
-            SysKingwarFinals finalData = BaseDataMgr.instance.GetDataById<SysKingwarFinals>((uint)rank);
+            SysKingwarFinals finalData = BaseDataMgr.instance.GetDataById<SysKingwarFinals>(rank);
             if (finalData.server_awards.Length > 0)
             {
                 if (finalData.server_awards[0].Length > 1)
